@@ -55,11 +55,12 @@ public class GenerateObjects : MonoBehaviour
 
     }
 
+    // Kept across calls, so the spawned enemies get the triggers in turn; an empty triggers array
+    // sets none.
+    int number;
+
     private void ChangeTriggers(GameObject enemy)
     {
-        // number restarts at zero on each call, so every enemy gets triggers[0]; an empty triggers
-        // array sets none.
-        int number = 0;
         if (number < triggers.Length)
             enemy.GetComponent<ChangeAnimationState>().ChangeTrigger(triggers[number++]);
     }

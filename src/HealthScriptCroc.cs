@@ -19,14 +19,14 @@ public class HealthScriptCroc : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// On a CROC object each call spends one HealthCount, and once it drops below zero the call
-	/// returns early.
+	/// On a CROC object each call spends one HealthCount, and only the call that spends the last one
+	/// goes on to kill it.
 	/// </summary>
 	public void Die () {
 		if(gameObject.name.Contains("CROC"))
 		{
 			HealthCount--;
-			if(HealthCount<0)
+			if(HealthCount>0)
 			{
 				return;
 			}

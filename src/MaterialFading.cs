@@ -15,15 +15,13 @@ public class MaterialFading : MonoBehaviour
         if (!isSkinned)
         {
             rend = GetComponent<MeshRenderer>();
-            // Writing into the array returned by materials does not change the renderer, so
-            // Material1 is not applied here.
-            rend.materials[0] = Material1;
+            rend.material = Material1;
         }
 
         else
         {
             skinRend = GetComponent<SkinnedMeshRenderer>();
-            skinRend.materials[0] = Material1;
+            skinRend.material = Material1;
         }
     }
 

@@ -24,6 +24,10 @@ public class PlayerTriggerNearBy : MonoBehaviour {
 			{
 				eController.startAttack = true;
 			}
+			else
+			{
+				StartPointing();
+			}
 		}
 	}
 

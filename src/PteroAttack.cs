@@ -49,6 +49,8 @@ public class PteroAttack : MonoBehaviour {
 			return;
 		}
 
+		SetSound();
+
 		if(isFlying)
 		{
 			anim.SetBool ("Attack", false);
