@@ -89,6 +89,8 @@ namespace UnityEngine.Purchasing
         public static bool StorePays { get; set; }
         /// <summary>How often the store was initialised.</summary>
         public static int Initializations { get; private set; }
+        /// <summary>How often purchases were restored.</summary>
+        public static int Restorations { get; private set; }
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
@@ -101,6 +103,7 @@ namespace UnityEngine.Purchasing
         {
             StorePays = false;
             Initializations = 0;
+            Restorations = 0;
         }
 
         class Store : IStoreController, IExtensionProvider, IAppleExtensions
@@ -117,7 +120,11 @@ namespace UnityEngine.Purchasing
             public T GetExtension<T>() where T : IStoreExtension { return (T)(IStoreExtension)this; }
 
             /// <summary>Nothing was bought, so there is nothing to restore.</summary>
-            public void RestoreTransactions(Action<bool> callback) { callback(true); }
+            public void RestoreTransactions(Action<bool> callback)
+            {
+                Restorations++;
+                callback(true);
+            }
         }
     }
 }
