@@ -49,14 +49,9 @@ public class PlayerWeapons : MonoBehaviour
 
 public class LevelLoadFade : MonoBehaviour
 {
-    public Color fadeColor;
-    public bool fading;
-
     /// <summary>Fades for the given length, then reloads the current level.</summary>
     public void FadeAndLoadLevel(Color color, float fadeLength, bool fadeIn, bool reload)
     {
-        fadeColor = color;
-        fading = true;
         StartCoroutine(Fade(fadeLength));
     }
 

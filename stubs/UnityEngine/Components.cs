@@ -120,12 +120,6 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
 
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])shared.Clone(); }
-            set { shared = (Material[])value.Clone(); instances = null; }
-        }
-
         public Material sharedMaterial
         {
             get { return shared.Length > 0 ? shared[0] : null; }
@@ -145,7 +139,6 @@ namespace UnityEngine
                 if (instances == null) instances = shared.Select(m => m ? new Material(m) : null).ToArray();
                 return (Material[])instances.Clone();
             }
-            set { sharedMaterials = value; }
         }
 
         public Material material
@@ -189,12 +182,8 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect };
-        }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture }; }
     }
 
     public class GUITexture : Behaviour

@@ -384,7 +384,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Tab, Return, Escape, Space }
+    public enum KeyCode { None, Tab, Escape }
 
     public static class Input
     {
@@ -404,7 +404,7 @@ namespace UnityEngine
         public static void Log(object message) { if (unityLogger.logEnabled) Console.WriteLine(message); }
     }
 
-    public enum RuntimePlatform { WindowsEditor, OSXPlayer, IPhonePlayer, Android }
+    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android }
 
     public static class Application
     {
