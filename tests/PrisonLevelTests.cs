@@ -267,6 +267,28 @@ public class PrisonLevelTests : EngineTest
     }
 
     [Fact]
+    public void StandingUpStartsAttackAndLevel4PrisonerAlertsPolice()
+    {
+        PlayerPrefs.SetInt("LevelSelected", 4);
+        Scene();
+        var p = Player();
+        var guard = Enemy(p, 5);
+        guard.canCheckCrouch = true;
+        var prisoner = Enemy(p, -20);
+        var police = Enemy(p, 30);
+        prisoner.gameObject.AddComponent<AlertPoliceOnPrionerDie>().police = new[] { police };
+        var controller = p.GetComponent<vTopDownController>();
+        controller.crouch = true;
+        Host.Run(0.5f);
+        Assert.False(guard.startAttack);
+        controller.crouch = false;
+        Host.Frame();
+        Assert.True(guard.startAttack && !police.startAttack);
+        prisoner.Die();
+        Assert.True(prisoner.die && police.startAttack);
+    }
+
+    [Fact]
     public void J5_CanLuresGuardBackAndAlarmCallsHim()
     {
         Scene();
