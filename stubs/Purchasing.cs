@@ -6,8 +6,8 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum ProductType { Consumable, NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
     public enum PurchaseFailureReason { PaymentDeclined, Unknown }
     public enum InitializationFailureReason { PurchasingUnavailable }
 
@@ -41,7 +41,6 @@ namespace UnityEngine.Purchasing
     {
         public string id { get; internal set; }
         public string storeSpecificId { get; internal set; }
-        public ProductType type { get; internal set; }
     }
 
     public class Product
@@ -77,7 +76,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            var definition = new ProductDefinition { id = id, storeSpecificId = id, type = type };
+            var definition = new ProductDefinition { id = id, storeSpecificId = id };
             products.all.Add(new Product { definition = definition, availableToPurchase = true });
             return this;
         }
