@@ -38,10 +38,12 @@ public class PteroAttack : MonoBehaviour {
 
 	void Update(){
 
-		// Restores normal speed in case slow motion was active when either side died.
+		// Restores normal speed once, in case slow motion was active when either side died, then
+		// stops updating so later pauses and slow motion hold.
 		if(HS.dead || FPSP.playerDie)
 		{
 			Time.timeScale = 1;
+			enabled = false;
 			if(isFlying)
 			{
 				anim.SetBool("Fly",false);
@@ -190,7 +192,7 @@ public class PteroAttack : MonoBehaviour {
 	public void SetDescription(bool toggle)
 	{
 		description.SetActive(toggle);
-		description.GetComponentInChildren<Text>().text = "Attack Now!!.";
+		description.GetComponentInChildren<Text>(true).text = "Attack Now!!.";
 		if(toggle)
 		{
 			StartCoroutine(WaitForInformation());

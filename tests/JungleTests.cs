@@ -277,6 +277,14 @@ public class JungleTests : EngineTest
         Host.Frame();
         Assert.Equal(1f, Time.timeScale);
         Assert.False(ptero.GetComponent<Animator>().GetBool("Fly"));
+        var ui = Ui();
+        ui.enabled = false;
+        ui.PauseBtnClicked();
+        Host.Run(0.1f);
+        Assert.Equal(0f, Time.timeScale);
+        ptero.SetDescription(true);
+        ptero.SetDescription(false);
+        Assert.False(ptero.description.activeSelf);
     }
 
     [Fact]
