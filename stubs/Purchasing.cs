@@ -8,7 +8,7 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable, NonConsumable }
     public enum PurchaseProcessingResult { Complete }
-    public enum PurchaseFailureReason { PaymentDeclined, Unknown }
+    public enum PurchaseFailureReason { PaymentDeclined }
     public enum InitializationFailureReason { PurchasingUnavailable }
 
     public interface IStoreExtension { }

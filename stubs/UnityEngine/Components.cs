@@ -33,7 +33,7 @@ namespace UnityEngine
         public void SetState(string tag, float length = 1f) { state = new AnimatorStateInfo { tag = tag, length = length }; }
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Impulse }
 
     public class Rigidbody : Component
     {
@@ -42,16 +42,9 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        public void AddForce(Vector3 force, ForceMode mode)
         {
-            if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force / mass * 0.02f; break;
-                case ForceMode.Acceleration: velocity += force * 0.02f; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
+            if (!isKinematic) velocity += force / mass;
         }
     }
 
@@ -151,7 +144,7 @@ namespace UnityEngine
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
 
-    public enum TextureFormat { ARGB32, RGBA32 }
+    public enum TextureFormat { ARGB32 }
 
     public class Texture : Object
     {
@@ -175,7 +168,6 @@ namespace UnityEngine
         }
 
         public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
-        public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
         public void Apply() { }
     }
 

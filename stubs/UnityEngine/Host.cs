@@ -384,7 +384,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Tab, Escape }
+    public enum KeyCode { Tab, Escape }
 
     public static class Input
     {
