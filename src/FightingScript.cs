@@ -192,7 +192,7 @@ public class FightingScript : MonoBehaviour
 		{
 			agent.Stop();
 			transform.LookAt(player);
-			if (isAnimSet)
+			if (!anim.GetBool("attack"))
 			{
 				ToggleAttack(true);
 				isAnimSet = false;
@@ -302,6 +302,7 @@ public class FightingScript : MonoBehaviour
 			player.FindChild ("Arrow").gameObject.SetActive (true);
 
 			Time.timeScale = 0.4f;
+			StartCoroutine(RecoverTimeScale());
 		} 
 	}
 
@@ -357,6 +358,16 @@ public class FightingScript : MonoBehaviour
 		if (GetComponent<FightingScript>())
 		{
 			GetComponent<FightingScript>().enabled = false;
+		}
+	}
+
+	// The dead enemies' Update no longer runs, so the last kill brings time back here.
+	IEnumerator RecoverTimeScale()
+	{
+		while (Time.timeScale < 1)
+		{
+			yield return null;
+			IncreaseTimeScale();
 		}
 	}
 

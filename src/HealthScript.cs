@@ -77,6 +77,8 @@ public class HealthScript : MonoBehaviour
 
     public void ApplyDamage(float Intensity)
     {
+        // A dead player or enemy takes no more hits, so its death is counted once.
+        if (isDead) return;
         PlayHitAnimation();
         if (HealthSlider)
         {
@@ -112,8 +114,10 @@ public class HealthScript : MonoBehaviour
             if (healthBar.transform.localScale.y - Intensity * HealthDecreaseFactor / 100 <= 0)
             {
                 healthBar.transform.localScale = new Vector3(healthBar.transform.localScale.x, 0, healthBar.transform.localScale.z);
+                isDead = true;
                  EnemyCount--;
-                Destroy(gameObject, 4f);
+                // Kept past the Level1 end point's 4.5 second wait, which runs on this object.
+                Destroy(gameObject, 6f);
             }
             else if (healthBar.transform.localScale.y - Intensity * HealthDecreaseFactor / 100 > 0)
             {
@@ -123,7 +127,7 @@ public class HealthScript : MonoBehaviour
 
         }
 
-        // This check runs after every hit, the player's hits included.
+        // This check runs after every hit taken alive, the player's hits included.
         if (EnemyCount <= 0)
         {
             if (EndPoint)

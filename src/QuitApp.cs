@@ -14,6 +14,10 @@ public class QuitApp : MonoBehaviour {
 			instance = this;
 			DontDestroyOnLoad( this);
 		}
+		else
+		{
+			Destroy(gameObject);
+		}
 	}
 	
 	// Update is called once per frame

@@ -16,9 +16,9 @@ public class RotateObject : MonoBehaviour
             // Lerp with speed * deltaTime approaches the target but may never equal it exactly.
             transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(toRotationVals), speed * Time.deltaTime);
 
-            // Exact Vector3 equality on Euler angles; if it never matches, canRotate stays true
-            // and the rotation keeps running.
-            if (transform.eulerAngles == toRotationVals)
+            // Angle counts rotations within Unity's epsilon as equal, whatever the Euler form of
+            // the target.
+            if (Quaternion.Angle(transform.rotation, Quaternion.Euler(toRotationVals)) == 0f)
             {
                 canRotate = false;
             }

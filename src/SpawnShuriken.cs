@@ -58,8 +58,8 @@ public class SpawnShuriken : MonoBehaviour
         GameObject gm = Instantiate(BulletPrefab, BulletSpawnPos.position, BulletSpawnPos.rotation) as GameObject;
         gm.transform.LookAt(GameObject.FindGameObjectWithTag("Player").transform.position);
         gm.SetActive(true);
-        // The force follows BulletSpawnPos.forward, so the LookAt above only turns the bullet.
-        gm.GetComponent<Rigidbody>().AddForce( BulletSpawnPos.forward * BulletForce, ForceMode.Impulse);
+        // The force follows the bullet's forward, which the LookAt above turned toward the player.
+        gm.GetComponent<Rigidbody>().AddForce( gm.transform.forward * BulletForce, ForceMode.Impulse);
         Destroy(gm, 3f);
     }
 

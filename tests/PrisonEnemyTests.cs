@@ -93,22 +93,28 @@ public class PrisonEnemyTests : EngineTest
     {
         Application.LoadLevel("Level1");
         var a = Foe(5);
+        var b = Foe(8);
         var m = Make<vMeleeManager>("Player");
-        var end = a.EndPoint = Off();
+        var end = b.EndPoint = Off();
+        b.HealthSlider = null;
+        b.healthBar = new GameObject();
         m.tag = "Player";
         m.applyDamage = true;
         Host.Frame();
-        HealthScript.EnemyCount = 1;
+        HealthScript.EnemyCount = 2;
         for (int i = 0; i < 6; i++) a.SendMessage("OnTriggerEnter", Body(i < 3 ? "PlayerHand" : "Weapon"));
         Assert.Equal(10f, a.HealthSlider.value, 3);
         a.SendMessage("OnTriggerEnter", Body("Weapon"));
-        Assert.True(A(a).GetBool("Dead") && HealthScript.EnemyCount == 0);
+        Assert.True(A(a).GetBool("Dead") && HealthScript.EnemyCount == 1);
+        b.ApplyDamage(100);
+        b.ApplyDamage(10);
+        Assert.Equal(0, HealthScript.EnemyCount);
         Host.Run(1);
-        Assert.True(end.transform.position == a.transform.position && !end.activeSelf);
+        Assert.True(end.transform.position == b.transform.position && !end.activeSelf);
         Host.Run(4);
-        Assert.True(end.activeSelf && a);
+        Assert.True(end.activeSelf && b);
         Host.Run(1);
-        Assert.True(a == null);
+        Assert.True(a == null && b == null);
     }
 
     [Fact]

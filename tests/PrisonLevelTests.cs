@@ -230,13 +230,13 @@ public class PrisonLevelTests : EngineTest
         Scene();
         var p = Player();
         var a = Enemy(p, 5);
-        var b = Enemy(p, -20);
+        var b = Enemy(p, 1);
         a.objectToOpen = Go("Gate", false);
         a.objectToClose = Go("Wall");
         var near = Make<PlayerTriggerNearBy>("Near", a.gameObject);
         Make<PlayerTriggerNearBy>("Near", b.gameObject).canPoint = false;
         var bone = Make<Rigidbody>("Bone", a.gameObject);
-        sm.totalKillCount = 1;
+        sm.totalKillCount = 2;
         Host.Frame();
         var anim = a.GetComponent<Animator>();
         var body = p.GetComponent<Collider>();
@@ -246,7 +246,7 @@ public class PrisonLevelTests : EngineTest
         Host.Run(3f);
         near.SendMessage("OnTriggerExit", body);
         Host.Run(4f);
-        Assert.True(!a.startAttack && !anim.GetBool("point_out") && anim.GetBool("idle"));
+        Assert.True(!a.startAttack && !anim.GetBool("point_out") && anim.GetBool("idle") && b.GetComponent<Animator>().GetBool("attack"));
         Enter(near, body);
         Host.Run(7.5f);
         Assert.True(a.startAttack && !anim.GetBool("point_out") && anim.GetBool("attack"));
@@ -256,9 +256,10 @@ public class PrisonLevelTests : EngineTest
         p.GetComponent<vMeleeManager>().applyDamage = true;
         Enter(a, hand);
         Assert.Equal(0.92f, a.healthBar.transform.localScale.x, 3);
+        b.Die();
         for (int i = 0; i < 8; i++) Enter(a, Body("Weapon"));
         Assert.True(a.die && !bone.isKinematic && !anim.enabled);
-        Assert.Equal(1, sm.killCount);
+        Assert.Equal(2, sm.killCount);
         On(a.objectToOpen, p.transform.Find("Arrow").gameObject);
         Off(a.objectToClose);
         Assert.Equal(0.4f, Time.timeScale);

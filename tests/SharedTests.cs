@@ -53,11 +53,11 @@ public class SharedTests : EngineTest
         Assert.Equal(1f, Time.timeScale);
         quit.ExitYes();
         Assert.True(Application.quitRequested);
-        var other = Make<QuitApp>();
-        Host.Frame();
         quit.ChangeToGamePlay();
         Host.Frame();
         Assert.Equal("GamePlay", Application.loadedLevelName);
+        var other = Make<QuitApp>();
+        Host.Frame();
         Assert.True(quit);
         Assert.False(other);
     }

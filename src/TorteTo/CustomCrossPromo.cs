@@ -61,6 +61,7 @@ namespace TorteTo
                         }
                     }
                 }
+                www.Dispose();
             }
             Debug.Log("Promotions" + promotionalSprites.Count);
             log("Packages::" + packages.Count);
@@ -149,6 +150,8 @@ namespace TorteTo
 
         public void onClick()
         {
+            // Nothing is shown before the first rotation tick.
+            if (currentPromotionIndex < 0) return;
             try
             {
                 StartCoroutine(updateClickCounter());

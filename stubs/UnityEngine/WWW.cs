@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         volatile bool done;
@@ -50,6 +50,9 @@ namespace UnityEngine
         static int BigEndian(byte[] b, int at) { return b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3]; }
 
         /// <summary>As Unity encodes: spaces as '+', the rest as %xx.</summary>
+        /// <summary>Releases the bytes received.</summary>
+        public void Dispose() { data = new byte[0]; }
+
         public static string EscapeURL(string s) { return System.Web.HttpUtility.UrlEncode(s, Encoding.UTF8); }
     }
 }
