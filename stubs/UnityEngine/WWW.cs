@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         volatile bool done;
@@ -49,10 +49,10 @@ namespace UnityEngine
 
         static int BigEndian(byte[] b, int at) { return b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3]; }
 
-        /// <summary>As Unity encodes: spaces as '+', the rest as %xx.</summary>
         /// <summary>Releases the bytes received.</summary>
         public void Dispose() { data = new byte[0]; }
 
+        /// <summary>As Unity encodes: spaces as '+', the rest as %xx.</summary>
         public static string EscapeURL(string s) { return System.Web.HttpUtility.UrlEncode(s, Encoding.UTF8); }
     }
 }
